@@ -3,7 +3,6 @@ using MQ.Data;
 using MQ.Managers;
 using MQ.Service;
 using MQ.View;
-using UIExtensions;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;

@@ -1,6 +1,5 @@
 using DG.Tweening;
 using MQ.View;
-using UIExtensions;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -9,10 +9,8 @@ using MQ.Networking.Rest.Resquests;
 using MQ.Networking.Rest;
 using MQ.Networking.Rest.Responses;
 
-using DCCommons.Networking;
 using DCCommons.Networking.Rest;
 using DCCommons.Networking.WebSocket;
-using DCCommons.Networking.WebSocket.Promise;
 
 using MQ.Networking.WebSocket.Requests;
 using MQ.Networking.WebSocket.Responses;
@@ -80,7 +78,7 @@ namespace MQ.Service
 
         public void UpdateUser(User user)
         {
-            User.id = user.id;
+            User = user;
         }
 
         public AsyncTask SignIn(string username)

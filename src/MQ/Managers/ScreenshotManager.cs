@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace MQ.Managers;
+
+public class ScreenshotManager : MonoBehaviour
+{
+    public Texture2D TakeScreenshot()
+    {
+        return ScreenCapture.CaptureScreenshotAsTexture();
+    }
+}

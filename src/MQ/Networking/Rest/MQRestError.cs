@@ -1,0 +1,7 @@
+using DCCommons.Networking.Rest;
+
+namespace MQ.Networking.Rest;
+
+public class MQRestError : DCRestError
+{
+}

@@ -1,0 +1,5 @@
+namespace MQ.Networking.WebSocket.Responses;
+
+public class SignInResponse
+{
+}

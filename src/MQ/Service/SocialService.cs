@@ -1,0 +1,5 @@
+namespace MQ.Service;
+
+public class SocialService
+{
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace MQ.View;
+
+public class ProfileView : MonoBehaviour
+{
+}
