@@ -120,8 +120,10 @@ public class Tests
     public void AchievementsScreen()
     {
         AchievementsView view = Scenes.Achievements(container);
+        GameObject shadow = view.transform.Find("shadow").gameObject;
         Engine.Frame(0.02f);
         Assert.Contains("Swrve event achievements_view_opened", log.ToString());
+        Assert.False(shadow.activeSelf);
         view.Setup(Scenes.Groups("A", "B", "C"), null);
         RectTransform content = (RectTransform)view.transform.Find("content");
         Scenes.Click(content.GetChild(0), "button");
@@ -129,7 +131,7 @@ public class Tests
         Assert.Equal(new[] { false, false, true }, content.Cast<Transform>().Select(item => item.Find("infoPopup").gameObject.activeSelf));
         content.anchoredPosition = new Vector2(-8, 0);
         Engine.Frame(0.02f);
-        Assert.True(view.transform.Find("shadow").gameObject.activeSelf);
+        Assert.True(shadow.activeSelf);
         view.Setup(Scenes.Groups("D"), null);
         Engine.Frame(0.02f);
         Assert.Equal(new[] { "D" }, Scenes.Names(content));

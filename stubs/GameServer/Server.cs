@@ -10,8 +10,7 @@ public class Account
 {
     public int id;
     public string username, email, firstName, lastName, avatar, pushId;
-    public int token;
-    public int emojisFreeCount = 3;
+    public int token, emojisFreeCount = 3;
     [JsonIgnore]
     public string password, fbToken, authToken;
     [JsonIgnore]
