@@ -165,11 +165,12 @@ public class MonoBehaviour : Component
         float due = Time.time + time;
         Engine.updates.Add(delegate
         {
-            if (Time.time >= due)
+            if (Time.time < due)
             {
-                Engine.call(this, methodName);
+                return false;
             }
-            return Time.time >= due;
+            Engine.call(this, methodName);
+            return true;
         });
     }
 }
