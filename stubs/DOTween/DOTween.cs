@@ -1,4 +1,4 @@
-// Stand-in for DOTween: a rotation tween run by the engine stand-in's frame loop.
+// Stand-in for DOTween: a relative rotation tween run by the engine stand-in's frame loop.
 using UnityEngine;
 
 namespace DG.Tweening;
@@ -12,20 +12,15 @@ public class Tweener(Transform target, Vector3 endValue, float duration)
 {
     private Vector3 startValue = target.eulerAngles;
     private float elapsed;
-    private bool relative;
 
-    public Tweener SetRelative()
-    {
-        relative = true;
-        return this;
-    }
+    public Tweener SetRelative() => this;
 
     public Tweener SetEase(Ease ease) => this;
 
     internal bool Update()
     {
         elapsed = Math.Min(elapsed + Time.deltaTime, duration);
-        target.eulerAngles = startValue + (relative ? endValue : endValue - startValue) * (elapsed / duration);
+        target.eulerAngles = startValue + endValue * (elapsed / duration);
         return elapsed == duration;
     }
 }
