@@ -21,7 +21,7 @@ for (int frame = 0; frame < 15; frame++)
     Engine.Frame(0.02f);
 }
 Console.WriteLine("Achievements: " + string.Join(", ", Scenes.Names(content)) + "; second info popup open: " + content.GetChild(1).Find("infoPopup").gameObject.activeSelf + "; shadow shown: " + achievements.transform.Find("shadow").gameObject.activeSelf);
-Console.WriteLine("Selected: " + string.Join(", ", Scenes.Names(selected.transform)));
+Console.WriteLine("Selected: " + string.Join(", ", Scenes.Names(selected.transform.Find("content"))));
 Texture2D shown = screenshot.transform.Find("screenshotImage").GetComponent<Image>().sprite.texture;
 Console.WriteLine("Screenshot shown: " + shown.width + "x" + shown.height);
 Console.WriteLine("Card rotation y: " + card.transform.Find("content").eulerAngles.y + "; done button shown: " + card.transform.Find("doneButton").gameObject.activeSelf);

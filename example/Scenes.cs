@@ -40,7 +40,7 @@ public static class Scenes
         AchievementSelectedItem prefab = make<AchievementSelectedItem>("achievementItemPrefab", null, view);
         make<Text>("nameText", prefab, prefab);
         prefab.gameObject.SetActive(false);
-        Engine.Set(view, "content", view.transform);
+        make<Transform>("content", view, view);
         return view;
     }
 

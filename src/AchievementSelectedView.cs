@@ -43,7 +43,7 @@ using UnityEngine;
         {
             GameObject newItem = GameObject.Instantiate(achievementItemPrefab.gameObject);
             newItem.name = this.name;
-            newItem.transform.SetParent(this.transform);
+            newItem.transform.SetParent(content);
             newItem.transform.localScale = Vector3.one;
             newItem.transform.localPosition = Vector3.one;
             newItem.SetActive(true);

@@ -75,6 +75,7 @@ public class AchievementsView : MonoBehaviour {
         {
             Destroy(content.GetChild(i).gameObject);
         }
+        achievementsList.Clear();
     }
 
     private void initializeList(List<AchievementGroup> achievements)

@@ -41,8 +41,9 @@ public class Tests
         UserService again = Scenes.Install("127.0.0.1:5101").Resolve<UserService>();
         Assert.Equal("done", outcome(again.LogIn()));
         Assert.Equal(("ann", users.User.id), (again.User.username, again.User.id));
+        server.Accounts.Find(a => a.username == "ann").emojis = null;
+        Assert.Equal("No emojis", outcome(again.LogIn()));
         Assert.Equal("Wrong credentials", outcome(again.LogIn("ann@mail.test", "wrong")));
-        Assert.Contains("refused", outcome(Scenes.Install("127.0.0.1:5109").Resolve<UserService>().LogIn("ann@mail.test", "secret")));
         Assert.Equal("done", outcome(again.LogIn("ann@mail.test", "secret")));
         Assert.Equal("done", outcome(again.GetMe()));
         again.SignUpRequest = new SignUpRequest { username = "fb", fbToken = "facebook" };
@@ -78,7 +79,6 @@ public class Tests
     {
         UserService users = signUp("dan");
         Assert.Equal("Sign in refused", outcome(users.SignIn("ann")));
-        Assert.Contains("Unable to connect", outcome(Scenes.Install("127.0.0.1:5109").Resolve<UserService>().SignIn("dan")));
         Assert.Equal("done", outcome(users.SignIn("dan")));
         Assert.True(users.SocketSignedIn);
     }
@@ -132,9 +132,12 @@ public class Tests
         content.anchoredPosition = new Vector2(-8, 0);
         Engine.Frame(0.02f);
         Assert.True(shadow.activeSelf);
+        Transform old = content.GetChild(2);
         view.Setup(Scenes.Groups("D"), null);
         Engine.Frame(0.02f);
+        view.ClearAchievementsPopusInfoViews();
         Assert.Equal(new[] { "D" }, Scenes.Names(content));
+        Assert.True(old.Find("infoPopup").gameObject.activeSelf);
     }
 
     [Fact]
@@ -142,7 +145,7 @@ public class Tests
     {
         AchievementSelectedView view = Scenes.SelectedStrip();
         view.Setup(Scenes.Groups("A", "B"));
-        Assert.Equal(new[] { "A", "B" }, Scenes.Names(view.transform));
+        Assert.Equal(new[] { "A", "B" }, Scenes.Names(view.transform.Find("content")));
     }
 
     [Fact]

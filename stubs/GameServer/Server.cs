@@ -45,7 +45,7 @@ public class Server
         app.MapPut("/client/accounts/emojis/free/deduct", (HttpContext context) =>
             signedIn(context, a => a.emojisFreeCount == 0 ? error(400, "No free emojis left") : Results.Json(--a.emojisFreeCount)));
         app.MapGet("/client/statistics", (HttpContext context) => signedIn(context, a => Results.Json(a.statistics)));
-        app.MapGet("/client/emojis", (HttpContext context) => signedIn(context, a => Results.Json(a.emojis)));
+        app.MapGet("/client/emojis", (HttpContext context) => signedIn(context, a => a.emojis == null ? error(500, "No emojis") : Results.Json(a.emojis)));
         app.Map("/socket", async (HttpContext context) =>
         {
             WebSocket socket = await context.WebSockets.AcceptWebSocketAsync();

@@ -190,7 +190,7 @@ namespace MQ.Service
                         emojisService.GetEmojis().OnSuccess(delegate(System.Collections.Generic.List<UserEmoji> emojis)
                         {
                             result.Success();
-                        });
+                        }).OnFail(result.Fail);
 
 
 
