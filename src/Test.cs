@@ -29,16 +29,16 @@ public class Test : MonoBehaviour {
     private void onFlipButtonClick()
     {
         content.DORotate(new Vector3(0, -180f, 0f), duration).SetRelative().SetEase(Ease.Linear);
-        Invoke("togglePlayButton", duration / 2f);
+        Invoke("toggleDoneButton", duration / 2f);
     }
 
     private void onFlipBackButtonClick()
     {
         content.DORotate(new Vector3(0, 180f, 0f), duration).SetRelative().SetEase(Ease.Linear);
-        Invoke("togglePlayButton", duration / 2f);
+        Invoke("toggleDoneButton", duration / 2f);
     }
 
-    private void togglePlayButton()
+    private void toggleDoneButton()
     {
         doneButton.gameObject.SetActive(!doneButton.gameObject.activeSelf);
     }
