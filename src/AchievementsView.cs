@@ -92,7 +92,7 @@ public class AchievementsView : MonoBehaviour {
     {
         GameObject newItem = GameObject.Instantiate(achievementItemPrefab.gameObject);
         newItem.name = this.name;
-        newItem.transform.SetParent(content.transform);
+        newItem.transform.SetParent(content);
         newItem.transform.localScale = Vector3.one;
         newItem.transform.localPosition = Vector3.one;
         newItem.SetActive(true);
